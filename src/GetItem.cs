@@ -23,6 +23,11 @@ public abstract class GetItem : MonoBehaviour, IInteractable
         }
     }
 
+    private void OnValidate()
+    {
+        aS = GetComponent<AudioSource>();
+    }
+
     protected void AddItem(int quantity)
     {
         if (item is ZennyItem)

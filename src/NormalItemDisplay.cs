@@ -13,6 +13,13 @@ public class NormalItemDisplay : MonoBehaviour
 	[SerializeField, HideInInspector]
 	private Collider col;
 
+	void OnValidate()
+	{
+		image = GetComponent<Image>();
+		eventTrigger = GetComponent<EventTrigger>();
+		col = GetComponent<Collider>();
+	}
+
 	public void Fill(NormalItem item)
 	{
 		// Cleared first so a reused slot never keeps the previous item's listener.

@@ -1,0 +1,4 @@
+public interface IDamageable
+{
+    void TakeDamage(int damage, bool slice);
+}

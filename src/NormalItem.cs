@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class NormalItem : Item
+{
+    public Sprite icon;
+    public string descriptionKey;
+}
