@@ -76,7 +76,13 @@ public static class DemoScene
 		Player p = Player.player;
 		Vector3 v = p != null ? p.transform.position : Vector3.zero;
 		DialogManager dm = DialogManager.Instance;
-		string dialog = dm != null && dm.panel != null && dm.panel.Visible ? dm.text.TextMP.text : "";
+		string dialog = "";
+		if (dm != null && dm.panel != null && dm.panel.Visible)
+		{
+			// As far as it is typed.
+			TextMeshProUGUI t = dm.text.TextMP;
+			dialog = t.text.Substring(0, Math.Min(Math.Max(t.maxVisibleCharacters, 0), t.text.Length));
+		}
 		return string.Format(CultureInfo.InvariantCulture, "scene={0} state={1} pos=({2:F2},{3:F2},{4:F2}) energy={5} zenny={6} paused={7} dialog=\"{8}\"",
 			SceneManager.GetActiveScene().name, p != null ? p.currentState.ToString() : "-", v.x, v.y, v.z,
 			HUDEnergy.energy, DataManager.GetFile().zenny, Time.timeScale == 0f ? "yes" : "no", dialog);
@@ -95,10 +101,19 @@ public static class DemoScene
 		Go("Fader").AddComponent<Fader>().fadeTexture = new Texture2D(1, 1);
 		Go("CameraRez").AddComponent<CameraRez>();
 		Go("SceneHandler").AddComponent<SceneHandler>();
-		GameObject music = Go("Music");
-		music.AddComponent<AudioSource>();
-		music.AddComponent<Music>();
-		BuildDialogManager();
+		// A reloaded scene's second Music fails at the scene change (only the first reads its
+		// AudioSource), and a second DialogManager's InputController takes the first one's name in
+		// InputController.Cache: these two are built once and kept.
+		if (Music.Instance == null)
+		{
+			GameObject music = Go("Music");
+			music.AddComponent<AudioSource>();
+			music.AddComponent<Music>();
+		}
+		if (DialogManager.Instance == null)
+		{
+			BuildDialogManager();
+		}
 		Go("EventSystem").AddComponent<EventSystem>();
 
 		// The clip is an asset, the same one at each load, so music already on keeps playing.
@@ -206,6 +221,9 @@ public static class DemoScene
 		dp.inSound = dp.outSound = Clip("panel");
 		dp.position = new Vector3(0f, -250f, 0f);
 		dp.size = new Vector2(1000f, 180f);
+		AnimationCurve line = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		dp.positionTransition = new DialogPanel.TransitionPosition { inStyle = DialogPanel.PositionTransitions.Bottom, inCurve = line, outStyle = DialogPanel.PositionTransitions.Bottom, outCurve = line };
+		dp.fadeTransition = new DialogPanel.TransitionFade { inStyle = DialogPanel.FadeTransitions.Fade, inCurve = line, outStyle = DialogPanel.FadeTransitions.Fade, outCurve = line };
 		GameObject text = Go("DialogText", panel.transform);
 		text.AddComponent<TextMeshProUGUI>();
 		text.AddComponent<AudioSource>().clip = Clip("type");

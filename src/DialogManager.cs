@@ -26,19 +26,12 @@ public class DialogManager : MonoBehaviour
 
 	void Awake()
 	{
-		if(Instance != null && Instance != this)
-		{
-			Destroy(gameObject);
-		}
-		else
-		{
-			Instance = this;
-			DontDestroyOnLoad(gameObject);
-			input = GetComponent<InputController>();
-		}
+		Instance = this;
+		input = GetComponent<InputController>();
 	}
 
-	void Update()
+	// After every Update, so the confirm that ends a talk isn't read again by the input it unlocks.
+	void LateUpdate()
 	{
 		if(line == null || !input.Jump(1))
 		{

@@ -31,7 +31,8 @@ public class EnemyRadar : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if (other.GetComponent<Player>() != null)
+        // Only a sighting ends, so an exit after OnDisable has un-spotted doesn't un-spot twice.
+        if (spotted && other.GetComponent<Player>() != null)
         {
             spotted = false;
             enemy.PlayerLost();

@@ -24,7 +24,14 @@ namespace UnityEngine.SceneManagement
 
 		internal static void Raise(Scene oldScene, Scene newScene)
 		{
-			activeSceneChanged?.Invoke(oldScene, newScene);
+			// Each handler runs on its own: one that throws is logged and the others still run.
+			if (activeSceneChanged == null)
+				return;
+			foreach (Action<Scene, Scene> handler in activeSceneChanged.GetInvocationList())
+			{
+				try { handler(oldScene, newScene); }
+				catch (Exception e) { Debug.LogError(e); }
+			}
 		}
 
 		internal static void ClearListeners()

@@ -18,7 +18,8 @@ namespace UnityEngine
 				velocity += Physics.gravity * dt;
 			}
 			Vector3 moved = Physics.Sweep(BodyBox(), velocity * dt, Physics.Solids(transform), out bool[] blocked);
-			velocity = new Vector3(blocked[0] ? 0f : velocity.x, blocked[1] ? 0f : velocity.y, blocked[2] ? 0f : velocity.z);
+			// Landing on a solid box brings it to rest.
+			velocity = blocked[1] && velocity.y < 0f ? Vector3.zero : new Vector3(blocked[0] ? 0f : velocity.x, blocked[1] ? 0f : velocity.y, blocked[2] ? 0f : velocity.z);
 			transform.position += moved;
 		}
 
