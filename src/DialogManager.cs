@@ -28,10 +28,10 @@ public class DialogManager : MonoBehaviour
 	{
 		Instance = this;
 		input = GetComponent<InputController>();
+		panel.OnEndOut += End;
 	}
 
-	// After every Update, so the confirm that ends a talk isn't read again by the input it unlocks.
-	void LateUpdate()
+	void Update()
 	{
 		if(line == null || !input.Jump(1))
 		{
@@ -47,12 +47,18 @@ public class DialogManager : MonoBehaviour
 		if(line.exitConversation)
 		{
 			line = null;
-			converser = null;
 			panel.Show(false);
-			if(OnEnd != null)
-			{
-				OnEnd();
-			}
+		}
+	}
+
+	// The talk ends once the panel is hidden and the Animator is back at Idle, so a new one can
+	// begin at once.
+	void End()
+	{
+		converser = null;
+		if(OnEnd != null)
+		{
+			OnEnd();
 		}
 	}
 

@@ -38,7 +38,6 @@ public abstract class Enemy : MonoBehaviour, IDamageable
     public void TakeDamage(int damage, bool slice)
     {
         hp -= damage;
-        // The killing hit doesn't flash, so a pooled enemy never goes back with its flash held on.
         if (hp > 0)
         {
             StartCoroutine(flasher.FlashLong());
@@ -46,6 +45,9 @@ public abstract class Enemy : MonoBehaviour, IDamageable
         else if (!dead)
         {
             dead = true;
+            // A flash still held from an earlier hit ends here, so a pooled enemy never goes back
+            // with it on.
+            flasher.Flash(false);
             Dying();
         }
     }

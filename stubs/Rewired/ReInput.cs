@@ -17,11 +17,12 @@ namespace Rewired
 		}
 	}
 
-	// The prefab that GameManager instantiates carries this component.
+	// The prefab that GameManager instantiates carries this component; it keeps itself across loads.
 	public class InputManager : UnityEngine.MonoBehaviour
 	{
 		void Awake()
 		{
+			DontDestroyOnLoad(gameObject);
 			ReInput.players = new ReInput.PlayerHelper();
 		}
 	}
