@@ -496,7 +496,7 @@ public static class DemoScene
 		return c;
 	}
 
-	// CONTRACT "Conversations": from "Idle", Next with Choice k starts branch k; each line goes on
+	// Conversations: from "Idle", Next with Choice k starts branch k; each line goes on
 	// with Next, and the last (an exit line) goes back to "Idle".
 	static RuntimeAnimatorController Conversation(params DialogLine[][] branches)
 	{

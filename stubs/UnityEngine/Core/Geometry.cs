@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Rect, Bounds, Ray and RaycastHit (PHYSICS fills the hits).
+// Stand-in for UnityEngine's Rect, Bounds, Ray and RaycastHit (the physics fill the hits).
 namespace UnityEngine
 {
 	public struct Rect
@@ -43,7 +43,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>PHYSICS fills it; collider is PHYSICS's Collider (the one type Core takes from another folder).</summary>
+	/// <summary>The physics fill it; collider is the physics' Collider.</summary>
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }

@@ -1,4 +1,4 @@
-// Stand-in hooks between folders: the parts of Physics, Animator and AudioSource that the frame loop calls; PHYSICS and MEDIA implement them.
+// Stand-in hooks between folders: the parts of Physics, Animator and AudioSource that the frame loop calls; stubs/UnityEngine/Physics and Media implement them.
 namespace UnityEngine
 {
 	public static partial class Physics

@@ -98,7 +98,7 @@ namespace UnityEngine
 		public static int depth;
 		public static Color color = Color.white;
 
-		/// <summary>Draws nothing; takes any Object so that MEDIA's Texture fits.</summary>
+		/// <summary>Draws nothing; takes any Object so that a Texture fits.</summary>
 		public static void DrawTexture(Rect position, Object image)
 		{
 		}
