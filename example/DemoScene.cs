@@ -102,18 +102,14 @@ public static class DemoScene
 		Go("CameraRez").AddComponent<CameraRez>();
 		Go("SceneHandler").AddComponent<SceneHandler>();
 		// A reloaded scene's second Music fails at the scene change (only the first reads its
-		// AudioSource), and a second DialogManager's InputController takes the first one's name in
-		// InputController.Cache: these two are built once and kept.
+		// AudioSource), so Music is built once and kept.
 		if (Music.Instance == null)
 		{
 			GameObject music = Go("Music");
 			music.AddComponent<AudioSource>();
 			music.AddComponent<Music>();
 		}
-		if (DialogManager.Instance == null)
-		{
-			BuildDialogManager();
-		}
+		BuildDialogManager();
 		Go("EventSystem").AddComponent<EventSystem>();
 
 		// The clip is an asset, the same one at each load, so music already on keeps playing.
