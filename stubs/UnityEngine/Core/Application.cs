@@ -57,15 +57,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		const string FileName = "PlayerPrefs.json";
-		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-		static Store store = new Store();
-
-		class Store
-		{
-			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
-			public Dictionary<string, string> strings = new Dictionary<string, string>();
-		}
+		static Dictionary<string, int> store = new Dictionary<string, int>();
 
 		static PlayerPrefs()
 		{
@@ -75,12 +67,12 @@ namespace UnityEngine
 		/// <summary>Reads the file of the working folder (at start and on Host.Reset).</summary>
 		internal static void Load()
 		{
-			store = new Store();
+			store = new Dictionary<string, int>();
 			try
 			{
 				if (File.Exists(FileName))
 				{
-					store = JsonSerializer.Deserialize<Store>(File.ReadAllText(FileName), options) ?? new Store();
+					store = JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FileName)) ?? store;
 				}
 			}
 			catch (System.Exception e)
@@ -91,38 +83,11 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			File.WriteAllText(FileName, JsonSerializer.Serialize(store, options));
+			File.WriteAllText(FileName, JsonSerializer.Serialize(store));
 		}
 
-		public static bool HasKey(string key) => store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key);
-		public static void DeleteAll() => store = new Store();
-		public static int GetInt(string key, int defaultValue = 0) => store.ints.TryGetValue(key, out int v) ? v : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => store.floats.TryGetValue(key, out float v) ? v : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => store.strings.TryGetValue(key, out string v) ? v : defaultValue;
-
-		public static void SetInt(string key, int value)
-		{
-			Delete(key);
-			store.ints[key] = value;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Delete(key);
-			store.floats[key] = value;
-		}
-
-		public static void SetString(string key, string value)
-		{
-			Delete(key);
-			store.strings[key] = value;
-		}
-
-		static void Delete(string key)
-		{
-			store.ints.Remove(key);
-			store.floats.Remove(key);
-			store.strings.Remove(key);
-		}
+		public static void DeleteAll() => store = new Dictionary<string, int>();
+		public static int GetInt(string key, int defaultValue = 0) => store.TryGetValue(key, out int v) ? v : defaultValue;
+		public static void SetInt(string key, int value) => store[key] = value;
 	}
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
 
 		internal Transform root => m_Parent == null ? this : m_Parent.root;
 		public int childCount => m_Children.Count;
-		public Transform GetChild(int index) => m_Children[index];
 
 		public void SetParent(Transform p, bool worldPositionStays = true)
 		{

@@ -91,13 +91,6 @@ namespace UnityEngine
 			R.values[name] = 1f;
 		}
 
-		public void ResetTrigger(string name)
-		{
-			R.triggers.Add(name);
-			R.values[name] = 0f;
-		}
-
-		public bool GetBool(string name) { return GetFloat(name) != 0f; }
 		public int GetInteger(string name) { return (int)GetFloat(name); }
 
 		public float GetFloat(string name)
