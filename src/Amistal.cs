@@ -27,7 +27,8 @@ public class Amistal : Enemy
     }
 
     public override void PlayerFound() { StartCoroutine(Spawn()); }
-    public override void PlayerLost() { StopAllCoroutines(); }
+    // A dying one keeps its DieAfterBig; its spawn chain ends on its own once dead.
+    public override void PlayerLost() { if (!dead) { StopAllCoroutines(); } }
     protected override void Dying()
     {
         // Spins four times faster while dying.

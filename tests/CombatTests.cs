@@ -303,6 +303,16 @@ public class CombatTests : SceneTest
 	}
 
 	[Fact]
+	public void Enemies_AmistalKilledThenPlayerLeaves_StillGoes()
+	{
+		Amistal a = Boss;
+		Put(InRadar, 2);
+		a.TakeDamage(60, false);
+		Put(Away, 130);
+		Assert.False(a.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void Amistal_LaunchesAlternatingWhileSpotted_StopsWhenPlayerLeaves()
 	{
 		Put(InRadar, 30);
