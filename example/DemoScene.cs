@@ -101,14 +101,9 @@ public static class DemoScene
 		Go("Fader").AddComponent<Fader>().fadeTexture = new Texture2D(1, 1);
 		Go("CameraRez").AddComponent<CameraRez>();
 		Go("SceneHandler").AddComponent<SceneHandler>();
-		// A reloaded scene's second Music fails at the scene change (only the first reads its
-		// AudioSource), so Music is built once and kept.
-		if (Music.Instance == null)
-		{
-			GameObject music = Go("Music");
-			music.AddComponent<AudioSource>();
-			music.AddComponent<Music>();
-		}
+		GameObject music = Go("Music");
+		music.AddComponent<AudioSource>();
+		music.AddComponent<Music>();
 		BuildDialogManager();
 		Go("EventSystem").AddComponent<EventSystem>();
 
@@ -251,8 +246,8 @@ public static class DemoScene
 		w.icons = new[] { Art(), Art() };
 	}
 
-	// The pause menu stands at z -1000, away from the world: the cursor's forward ray (5 units)
-	// reaches only the menu's colliders, which stand at local z 2 inside the cursor's bounds.
+	// The pause menu stands at z -1000, away from the world, on the UI layer: the cursor's forward
+	// ray sees only the menu's colliders, which stand at local z 2 inside the cursor's bounds.
 	static GameObject BuildPauseMenu()
 	{
 		GameObject root = Go("PauseMenu", null, 0f, 0f, -1000f);

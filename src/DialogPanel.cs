@@ -85,8 +85,8 @@ public class DialogPanel : MonoBehaviour
         if (transition != 0)
         {
             // speed holds the duration in seconds, so t runs 0 to 1 over it; a duration of zero
-            // gives an infinite t and finishes on the first frame.
-            float t = (TimeTime - transitionStartTime) * (1f / speed);//lerp amount
+            // finishes on the first frame.
+            float t = speed > 0 ? (TimeTime - transitionStartTime) * (1f / speed) : 1f;//lerp amount
 
             if (PositionValid)
             {
@@ -164,8 +164,7 @@ public class DialogPanel : MonoBehaviour
             OnStartIn?.Invoke();
             transition = 1;
             speed = inTime;
-            // Plays whatever clip the AudioSource holds; inSound only gates whether a sound plays.
-            if (aS != null && inSound != null) { aS.Play(); }
+            if (aS != null && inSound != null) { aS.PlayOneShot(inSound); }
 
             if (handleActivation)
             { gameObject.SetActive(true); }
@@ -201,8 +200,7 @@ public class DialogPanel : MonoBehaviour
             OnStartOut?.Invoke();
             transition = -1;
             speed = outTime;
-            // The hide sound is also gated on inSound, not outSound.
-            if (aS != null && inSound != null) { aS.Play(); }
+            if (aS != null && outSound != null) { aS.PlayOneShot(outSound); }
 
             //calc position transition
             if (positionTransition.outStyle != PositionTransitions.None)

@@ -41,7 +41,7 @@ public class Flasher : MonoBehaviour
     /// </summary>
     public IEnumerator Blink(float time, float interval = 0, System.Action OnBlink = null)
     {
-        for (float t = 0; t <= time; t += Time.deltaTime)
+        for (float t = 0; t <= time; t += interval == 0 ? Time.deltaTime : interval)
         {
             Flash(!Flashing);
             if (Flashing && OnBlink != null)

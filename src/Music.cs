@@ -17,6 +17,8 @@ public class Music : MonoBehaviour
 		if (Instance != null && Instance != this)
 		{
 			Destroy(this.gameObject);
+			// Disabled, the copy neither subscribes nor runs FixedUpdate before it goes.
+			enabled = false;
 		}
 		else
 		{
@@ -67,6 +69,10 @@ public class Music : MonoBehaviour
 
 	public void PlayMusic(AudioClip mus, int lp)
 	{
+		// A fade still under way was the old scene's: it ends here, back at full volume.
+		StopAllCoroutines();
+		music.volume = vol;
+
 		// The same clip keeps playing uninterrupted across scenes.
 		if (music.clip == mus) return;
 

@@ -14,6 +14,8 @@ public class ObjectPool : MonoBehaviour
     public bool expandable;
     public bool renameWithNumber;
 
+    private Dictionary<GameObject, Coroutine> timers = new Dictionary<GameObject, Coroutine>();
+
     private void Awake()
     {
         if (poolParent == null)
@@ -49,6 +51,8 @@ public class ObjectPool : MonoBehaviour
             }
             else if (!pool[i].activeSelf)
             {
+                // A timer left from an earlier use, handed back early, must not end this one.
+                if (timers.TryGetValue(pool[i], out Coroutine old)) { StopCoroutine(old); }
                 pool[i].SetActive(true);
                 if (pos != default)
                 {
@@ -56,7 +60,7 @@ public class ObjectPool : MonoBehaviour
                 }
                 if (timeToDestroy != -1)
                 {
-                    StartCoroutine(Deactivate(pool[i], timeToDestroy));
+                    timers[pool[i]] = StartCoroutine(Deactivate(pool[i], timeToDestroy));
                 }
                 return pool[i];
             }
@@ -77,7 +81,7 @@ public class ObjectPool : MonoBehaviour
                 }
                 if (timeToDestroy != -1)
                 {
-                    StartCoroutine(Deactivate(pool[i], timeToDestroy));
+                    timers[pool[i]] = StartCoroutine(Deactivate(pool[i], timeToDestroy));
                 }
                 return pool[i];
             }

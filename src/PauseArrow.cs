@@ -20,7 +20,7 @@ public class PauseArrow : MonoBehaviour
 	{
 		rt = GetComponent<RectTransform>();
 		input = GetComponent<InputController>();
-		layerMask = (LayerMask)LayerMask.NameToLayer("UI");
+		layerMask = 1 << LayerMask.NameToLayer("UI");
 	}
 
 	void Update ()
@@ -43,7 +43,7 @@ public class PauseArrow : MonoBehaviour
 
 		RaycastHit hit;
 		// Casts forward from the cursor into the menu's colliders.
-		if (Physics.Raycast(rt.position, Vector3.forward, out hit, layerMask))
+		if (Physics.Raycast(rt.position, Vector3.forward, out hit, Mathf.Infinity, layerMask))
 		{
 			if (button != hit.transform.gameObject)
 			{

@@ -19,10 +19,10 @@ public class UIImageSwap : MonoBehaviour
     private RectTransform rt;
     private Image img;
     /// <summary>
-    /// Positive only while a transition runs; set to -1 on completion, so Update and Swap test &gt;
-    /// 0.
+    /// The start time while a transition runs (0 for a swap on the first frame); -1 before the
+    /// first swap and on completion, so Update and Swap test &gt;= 0.
     /// </summary>
-    private float transitionStartTime;//initialized as zero for conditional checks; due to Time class, recently uninitialized is equal to this, so use <= when checking
+    private float transitionStartTime = -1;
     private float defaultSwapTime;
     private AnimationCurve defaultSwapCurve;
 
@@ -68,7 +68,7 @@ public class UIImageSwap : MonoBehaviour
     }
     void Update()
     {
-        if (transitionStartTime > 0)
+        if (transitionStartTime >= 0)
         {
             float t = (TimeTime - transitionStartTime) * (1f / time);
             float val = curve.Evaluate(t);
@@ -125,7 +125,7 @@ public class UIImageSwap : MonoBehaviour
     public void Swap(Sprite newSprite, float newTime = 0, AnimationCurve newCurve = null)
     {
         // Swaps are ignored while a transition runs or when the sprite would not change.
-        if (transitionStartTime > 0 || img.sprite == newSprite) { return; }//invalid calls
+        if (transitionStartTime >= 0 || img.sprite == newSprite) { return; }//invalid calls
         transitionStartTime = TimeTime;
 
         // A null sprite hides the Image instead of showing a blank white rectangle.

@@ -237,14 +237,16 @@ public class MusicAndToolsTests : SceneTest
 	}
 
 	[Fact]
-	public void Music_MinusOneLoopPointPlaysOnce()
+	public void Music_NextSceneTrackOutlivesAFade_MinusOneLoopPointPlaysOnce()
 	{
+		Music.Instance.FadeOutMusic(0.5f);
 		SceneManager.LoadScene("sceneGameOver");
 		Host.Step(2);
 		Assert.Same(Object.FindObjectOfType<MusicInit>().bgm, Source.clip);
 		Assert.False(Source.loop);
 		Host.Step(295);
 		Assert.True(Source.isPlaying);
+		Assert.Equal(1f, Source.volume);
 		Host.Step(10);
 		Assert.False(Source.isPlaying);
 	}

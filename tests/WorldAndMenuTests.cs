@@ -201,7 +201,7 @@ public class PauseMenuTests : SceneTest
 
 	static void Click(string button) => Find<Button>(button).OnSubmit(null);
 
-	// The cursor's ray goes forward 5 units; the menu's colliders stand 2 units ahead of it.
+	// The cursor's ray goes forward on the UI layer; the menu's colliders stand 2 units ahead of it.
 	static void Point(string at, float dx = 0f)
 	{
 		Cursor.position = GameObject.Find(at).transform.position + new Vector3(dx, 0f, -2f);
@@ -292,6 +292,11 @@ public class PauseMenuTests : SceneTest
 		// Between two slots.
 		Point("Item0", 1f);
 		Assert.Equal("", M.info.text);
+		// From 8 units back, through a world box on the Default layer.
+		Cursor.position = GameObject.Find("Item0").transform.position + new Vector3(0f, 0f, -8f);
+		new GameObject("Pane").AddComponent<BoxCollider>().transform.position = Cursor.position + new Vector3(0f, 0f, 3f);
+		Host.Step(1);
+		Assert.Equal("A bitter herb that heals a little.", M.info.text);
 	}
 }
 
@@ -420,8 +425,7 @@ public class PartsTests : SceneTest
 	{
 		Sprite old = Art(), next = Art();
 		string done = "";
-		// A swap at time 0 would read as no transition running.
-		Host.Step(1);
+		// Swapped at time 0, as from a Start on the first frame.
 		UIImageSwap[] s = new UIImageSwap[4];
 		for (int i = 0; i < 4; i++)
 		{
@@ -507,6 +511,16 @@ public class PartsTests : SceneTest
 		Host.Step(10);
 		Assert.False(first.activeSelf);
 		Assert.Same(first, fixedSize.Activate());
+		// Handed back early and taken again, it keeps only its new use's time.
+		first.SetActive(false);
+		fixedSize.Activate(default, 0.5f);
+		Host.Step(20);
+		first.SetActive(false);
+		fixedSize.Activate(default, 1f);
+		Host.Step(20);
+		Assert.True(first.activeSelf);
+		Host.Step(45);
+		Assert.False(first.activeSelf);
 	}
 
 	[Fact]
@@ -535,6 +549,12 @@ public class PartsTests : SceneTest
 		Host.Step(4);
 		Assert.Equal(5f, flash());
 		Host.Step(4);
+		Assert.False(f.Flashing);
+		// Steps 0.1 s apart over 0.25 s: on, off, on, then off for good.
+		blinks = 0;
+		f.StartCoroutine(f.Blink(0.25f, 0.1f, () => blinks++));
+		Host.Step(60);
+		Assert.Equal(2, blinks);
 		Assert.False(f.Flashing);
 	}
 }

@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		public const float Deg2Rad = (float)Math.PI / 180f;
 		public const float Rad2Deg = 180f / (float)Math.PI;
+		public const float Infinity = float.PositiveInfinity;
 
 		internal static string F(float v) => v.ToString("F2", CultureInfo.InvariantCulture);
 

@@ -25,6 +25,14 @@ namespace UnityEngine
 			return co;
 		}
 
+		public void StopCoroutine(Coroutine routine)
+		{
+			if (routine != null && routine.m_Owner == this)
+			{
+				routine.m_Done = true;
+			}
+		}
+
 		public void StopAllCoroutines()
 		{
 			Host.StopCoroutines(this);
