@@ -81,16 +81,12 @@ public class InputController : MonoBehaviour
             return false;
         }
 
-        System.Func<int, bool> SetInput = (Press) =>
-          {
-              switch (Press)
-              {
-                  case 1: return player1.GetButtonDown(6);
-                  case 2: return player1.GetButtonUp(6);
-                  default: return player1.GetButton(6);
-              }
-          };
-        return SetInput(press);
+        switch (press)
+        {
+            case 1: return player1.GetButtonDown(6);
+            case 2: return player1.GetButtonUp(6);
+            default: return player1.GetButton(6);
+        }
     }
 
     public bool Attack(int press = 0)
@@ -100,16 +96,12 @@ public class InputController : MonoBehaviour
             return false;
         }
 
-        System.Func<int, bool> SetInput = (Press) =>
+        switch (press)
         {
-            switch (Press)
-            {
-                case 1: return player1.GetButtonDown(3);
-                case 2: return player1.GetButtonUp(3);
-                default: return player1.GetButton(3);
-            }
-        };
-        return SetInput(press);
+            case 1: return player1.GetButtonDown(3);
+            case 2: return player1.GetButtonUp(3);
+            default: return player1.GetButton(3);
+        }
     }
 
     public bool Special(int press = 0)
@@ -119,16 +111,12 @@ public class InputController : MonoBehaviour
             return false;
         }
 
-        System.Func<int, bool> SetInput = (Press) =>
+        switch (press)
         {
-            switch (Press)
-            {
-                case 1: return player1.GetButtonDown(4);
-                case 2: return player1.GetButtonUp(4);
-                default: return player1.GetButton(4);
-            }
-        };
-        return SetInput(press);
+            case 1: return player1.GetButtonDown(4);
+            case 2: return player1.GetButtonUp(4);
+            default: return player1.GetButton(4);
+        }
     }
 
     public bool Jump(int press = 0)
@@ -138,16 +126,12 @@ public class InputController : MonoBehaviour
             return false;
         }
 
-        System.Func<int, bool> SetInput = (Press) =>
+        switch (press)
         {
-            switch (Press)
-            {
-                case 1: return player1.GetButtonDown(2);
-                case 2: return player1.GetButtonUp(2);
-                default: return player1.GetButton(2);
-            }
-        };
-        return SetInput(press);
+            case 1: return player1.GetButtonDown(2);
+            case 2: return player1.GetButtonUp(2);
+            default: return player1.GetButton(2);
+        }
     }
 
     public bool Etc(int press = 0)
@@ -157,15 +141,11 @@ public class InputController : MonoBehaviour
             return false;
         }
 
-        System.Func<int, bool> SetInput = (Press) =>
+        switch (press)
         {
-            switch (Press)
-            {
-                case 1: return player1.GetButtonDown(5);
-                case 2: return player1.GetButtonUp(5);
-                default: return player1.GetButton(5);
-            }
-        };
-        return SetInput(press);
+            case 1: return player1.GetButtonDown(5);
+            case 2: return player1.GetButtonUp(5);
+            default: return player1.GetButton(5);
+        }
     }
 }
