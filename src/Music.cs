@@ -60,10 +60,10 @@ public class Music : MonoBehaviour
 
 	private void FindMusic()
 	{
-		MusicInit mgm = FindObjectOfType<MusicInit>();
-		if (mgm != null)
+		MusicInit musicInit = FindObjectOfType<MusicInit>();
+		if (musicInit != null)
 		{
-			PlayMusic(mgm.bgm, mgm.loopPoint);
+			PlayMusic(musicInit.bgm, musicInit.loopPoint);
 		}
 	}
 

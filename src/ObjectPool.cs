@@ -89,9 +89,9 @@ public class ObjectPool : MonoBehaviour
         return null;
     }
 
-    private IEnumerator Deactivate(GameObject prefab, float t)
+    private IEnumerator Deactivate(GameObject obj, float t)
     {
         yield return new WaitForSeconds(t);
-        prefab.SetActive(false);
+        obj.SetActive(false);
     }
 }

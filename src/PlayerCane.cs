@@ -24,7 +24,7 @@ public class PlayerCane : MonoBehaviour {
 		// off, so each object is hit at most once per swing.
 		if (idmg != null && !hits.Contains(ID)) {									//If the enemy hasn't already been attacked in a close slice
 			hits.Add(ID);															//add this enemy INSTANCE ID to the local slices list
-			// attack is onOff * 10, so 30 means the third swing.
+			// attack is swing * 10, so 30 means the third swing.
 			idmg.TakeDamage(attack, (attack == 30) ? true : false);					//attack with attack amount and true for cane sword slice
 			
 			audioSource.Play();

@@ -21,11 +21,11 @@ public class PlayerCaneCollider : MonoBehaviour {
 	}
 	
 	//turn on/off collider for attack Invoke()
-	public void ColliderCtrl(int onOff) {
-		// onOff 0 turns the cane off. Values 1..3 pick a swing, giving attack 10, 20 or 30. Every
+	public void ColliderCtrl(int swing) {
+		// swing 0 turns the cane off. Values 1..3 pick a swing, giving attack 10, 20 or 30. Every
 		// per-swing array needs three entries.
-		playerCane.attack = onOff*10;
-		if(onOff==0) {														//if off
+		playerCane.attack = swing*10;
+		if(swing==0) {														//if off
 			caneCollider.enabled = false;									//collider reference parameter
 			caneSwingPar[0].SetActive(false);								//caneSwingPar = cane swing parent
 			caneSwingPar[1].SetActive(false);								//caneSwingPar = cane swing parent
@@ -36,17 +36,17 @@ public class PlayerCaneCollider : MonoBehaviour {
 		} else {
 			caneCollider.enabled = true;
 			// The swing trail appears 0.1 s after the collider turns on.
-			StartCoroutine(CS(onOff-1));									//CSwing coroutine to enable gameobject forward
-			audioSource[0].clip = sfxCaneSwing[onOff-1];
+			StartCoroutine(CaneSwing(swing-1));							//CaneSwing coroutine to enable gameobject forward
+			audioSource[0].clip = sfxCaneSwing[swing-1];
 			audioSource[0].Play();
 			audioSource[1].Play();
-			face.OffsetMouth(attackOffsetMouth[onOff-1]);
-			face.OffsetEyes(attackOffsetEyes[onOff-1]);
+			face.OffsetMouth(attackOffsetMouth[swing-1]);
+			face.OffsetEyes(attackOffsetEyes[swing-1]);
 		}
 	}
-	IEnumerator CS(int cs) {
+	IEnumerator CaneSwing(int index) {
 		yield return csWait;
-		caneSwingPar[cs].SetActive(true);
+		caneSwingPar[index].SetActive(true);
 	}
 	public void StopAll() {
 		// Pending trail coroutines are stopped first, so none re-enables a trail after
