@@ -154,7 +154,7 @@ public class CameraRez : MonoBehaviour
         Screen.SetResolution((int)currentSize.x, (int)currentSize.y, FullScreen);
         yield return null;
         float targetAspect = aspectRatio.x / aspectRatio.y;
-        float windowAspect = (float)Screen.width / (float)Screen.height;
+        float windowAspect = (float)Screen.width / Screen.height;
         scaleHeight = windowAspect / targetAspect;
         scaleWidth = 1 / scaleHeight;
     }

@@ -48,12 +48,12 @@ public class HUDEnergy : MonoBehaviour
 		// Clamped every frame because other scripts subtract from energy directly and can push it
 		// past either end.
 		energy = Mathf.Clamp(energy, 0, MaxEnergy);
-		energyFront.sizeDelta = new Vector2(energyFront.sizeDelta.x, (float)energy);
+		energyFront.sizeDelta = new Vector2(energyFront.sizeDelta.x, energy);
 	}
 	
 	void SetBarSize()
 	{
-		energyBack.sizeDelta = new Vector2(energyBack.sizeDelta.x, (float)MaxEnergy);
+		energyBack.sizeDelta = new Vector2(energyBack.sizeDelta.x, MaxEnergy);
 		// The bar cap sits 6 units below the top of the back bar, e.g. 150 - 6 + 0 = 144 with no
 		// upgrade.
 		ebTop.anchoredPosition = new Vector2(ebTop.anchoredPosition.x, BASE_ENERGY - 6f + upgradeEnergy);

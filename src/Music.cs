@@ -80,7 +80,7 @@ public class Music : MonoBehaviour
 		loopPoint = lp;
 		music.clip = mus;
 		// A loop point of -1 plays the clip once.
-		music.loop = lp == -1 ? false : true;
+		music.loop = lp != -1;
 		music.Play();
 	}
 

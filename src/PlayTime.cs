@@ -58,11 +58,11 @@ public static class PlayTime
 	{
 		if (Pause)
 		{
-			playTimeSub = (double)Time.realtimeSinceStartup - playTime;
+			playTimeSub = Time.realtimeSinceStartup - playTime;
 		}
 		else
 		{
-			playTime = (double)Time.realtimeSinceStartup - playTimeSub;
+			playTime = Time.realtimeSinceStartup - playTimeSub;
 		}
 
 		return playTime + saveTime;

@@ -179,7 +179,7 @@ public class Player : SuperStateMachine
     {
     	canAttack = false;
     	
-    	caneAttackMobile = currentState.Equals(PlayerStates.Idle) ? false : true;
+    	caneAttackMobile = !currentState.Equals(PlayerStates.Idle);
     	if (model.activeSelf)
     		animator.SetBool("caneAttackMobile", caneAttackMobile);
     	

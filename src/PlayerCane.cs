@@ -25,7 +25,7 @@ public class PlayerCane : MonoBehaviour {
 		if (idmg != null && !hits.Contains(ID)) {									//If the enemy hasn't already been attacked in a close slice
 			hits.Add(ID);															//add this enemy INSTANCE ID to the local slices list
 			// attack is swing * 10, so 30 means the third swing.
-			idmg.TakeDamage(attack, (attack == 30) ? true : false);					//attack with attack amount and true for cane sword slice
+			idmg.TakeDamage(attack, attack == 30);									//attack with attack amount and true for cane sword slice
 			
 			audioSource.Play();
 			
