@@ -36,7 +36,7 @@ public class PlayerCaneCollider : MonoBehaviour {
 		} else {
 			caneCollider.enabled = true;
 			// The swing trail appears 0.1 s after the collider turns on.
-			StartCoroutine(CaneSwing(swing-1));							//CaneSwing coroutine to enable gameobject forward
+			StartCoroutine(CaneSwing(swing-1));								//CaneSwing coroutine to enable gameobject forward
 			audioSource[0].clip = sfxCaneSwing[swing-1];
 			audioSource[0].Play();
 			audioSource[1].Play();
