@@ -40,7 +40,7 @@ public class Fader : MonoBehaviour
     }
 
     //max is 2 fades in succession
-    public static void Fade(float spOut = 0.75f, float spIn = 0.75f, float waitMid = 0, float waitDouble = 0, Color doubleFade = default, bool fireEvents = true)
+    public static void Fade(float spOut = DefaultSpeed, float spIn = DefaultSpeed, float waitMid = 0, float waitDouble = 0, Color doubleFade = default, bool fireEvents = true)
     {
         Instance.StartCoroutine(CoFade(spOut, spIn, waitMid, waitDouble, doubleFade, fireEvents));
     }

@@ -13,7 +13,7 @@ public class HUDWeapon : MonoBehaviour
 	RectTransform energyFront;
 	Image icon;
 	
-	public static float[] energy = { 300f, 300f }, energyUse = { 12.5f, 30f };
+	public static float[] energy = { BASE_ENERGY, BASE_ENERGY }, energyUse = { 12.5f, 30f };
 	public const float BASE_ENERGY = 300f;
 	
 	public static float MaxEnergy

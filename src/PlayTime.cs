@@ -75,7 +75,7 @@ public static class PlayTime
 		playTime = 0.0;
 	}
 
-	public static string Format(bool mseconds = false, bool seconds = true, string flashSeparator = ":")
+	public static string Format(bool mseconds = false, bool seconds = true, string flashSeparator = colon)
 	{
 		TimeSpan t = TimeSpan.FromSeconds(Calculate());
 		// The separator flashes: even seconds use flashSeparator, odd seconds a colon. For
