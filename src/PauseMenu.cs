@@ -73,12 +73,9 @@ public class PauseMenu : MonoBehaviour
 
 		cameraText.text = PlayerCamera.INVERSE_V ? onOff[0] : onOff[1];
 
-		Slider tempSlider0 = transform.Find("Options/VolBarBGM").GetComponent<Slider>();
-		tempSlider0.value = GameManager.volBgm;
-		Slider tempSlider1 = transform.Find("Options/VolBarSFX").GetComponent<Slider>();
-		tempSlider1.value = GameManager.volSfx;
-		Slider tempSlider2 = transform.Find("Options/VolBarVOX").GetComponent<Slider>();
-		tempSlider2.value = GameManager.volVox;
+		transform.Find("Options/VolBarBGM").GetComponent<Slider>().value = GameManager.volBgm;
+		transform.Find("Options/VolBarSFX").GetComponent<Slider>().value = GameManager.volSfx;
+		transform.Find("Options/VolBarVOX").GetComponent<Slider>().value = GameManager.volVox;
 	}
 
 	void OnEnable()
